@@ -195,6 +195,7 @@ public class InventoryManager : NetworkBehaviour
             {
                 Slots[i].GetComponentInChildren<TMP_Text>().text = "";
             }
+            InventoryUIManager.instance.UpdateItemSlot(SlotItems[i].GetName(), i);
 
         }
 
@@ -228,6 +229,7 @@ public class InventoryManager : NetworkBehaviour
         }
 
         SlotMarker.transform.position = Slots[Selection].transform.position;
+        InventoryUIManager.instance.UpdateSelection(Selection);
 
 
     }

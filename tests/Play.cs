@@ -24,7 +24,7 @@ static class Play
     // The owner starts the game and hosts it.
     public static void Game(params string[] commands)
     {
-        Lobby("wait 0.1", "start", "host", "wait 0.1");
+        Lobby("wait 0.1", "start", "wait 0.1", "host", "wait 0.1");
         Run(commands);
     }
 

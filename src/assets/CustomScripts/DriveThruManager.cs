@@ -269,7 +269,7 @@ public class DriveThruManager : NetworkBehaviour
                     if (CurrentNode == 2)
                     {
                         //Delete
-                        Destroy(CurrentCustomer);
+                        Destroy(CurrentCustomer.gameObject);
                         DestroyCurrentCustomerRpc();
                     }
                 }

@@ -75,6 +75,11 @@ public class PlayerScript : NetworkBehaviour
                     }                    
                 }
             }
+            RaycastHit interactHit;
+            if(Physics.Raycast(Camera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out interactHit, 3f)){
+                MostRecentInteractable = interactHit.transform.gameObject;
+                MostRecentInteractable.SendMessage("Interact", SendMessageOptions.DontRequireReceiver);
+            }
             if(Input.GetKeyDown(KeyCode.B)){
                 IsBuildMode = !IsBuildMode;
             }

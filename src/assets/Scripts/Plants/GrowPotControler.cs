@@ -18,7 +18,7 @@ public class GrowPotControler : BasicPotNetworked
 
     private void Update()
     {
-        if (itemFromPlayer == null)
+        if (!canInteract)
         {
             return;
         }
@@ -59,6 +59,8 @@ public class GrowPotControler : BasicPotNetworked
             InventoryManager.instance.PickUpItem(newStack);
             HarvistPlantServerRpc();
         }
+
+        canInteract = false;
     }
 
     [Rpc(SendTo.Server)]

@@ -107,6 +107,8 @@ public class SteamLobbyManager : NetworkBehaviour
         if(currentLobby.IsOwnedBy(SteamClient.SteamId)){
             Debug.Log("You are starting the game (" + gameObject.name + ")");
             gameStartingPNL.SetActive(true);
+            currentLobby.SetData("Has Started", "Yes");
+            currentLobby.SetGameServer(steamID);
             SceneManager.LoadScene(gameScene);
         }
     }
