@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
@@ -6,20 +7,77 @@ using Xunit;
 // Jobs 11 to 13: the drive-thru, the factory machine and the shelf.
 public class CustomerTests
 {
+    static void Spawn(string item, string at)
+    {
+        Play.Find<GameManager>("GameManager").SpawnWorldDropItemRpc("WorldDropItem", 1, item, GameObject.Find(at).transform.position);
+    }
+
+    // Puts the ordered items by the window, read back from what the customer said, all but `missing` of them.
+    static int PlaceOrder(int missing)
+    {
+        string order = Play.Find<TMP_Text>("OrdersText").text;
+        string[] items = new[] { "Fries", "Cheeseburger", "Space Weed" }.SelectMany(item => Enumerable.Repeat(item, Regex.Matches(order, item).Count)).ToArray();
+        Assert.InRange(items.Length, 1, 4);
+        foreach (string item in items.Skip(missing)) Spawn(item, "Window");
+        return items.Length;
+    }
+
     [Fact]
     public void ServedCustomerDrivesOffAndTheNextCarComes()
     {
         Play.Game("wait 4");
         GameObject car = GameObject.Find("SpaceCar(Clone)");
-        string order = Play.Find<TMP_Text>("OrdersText").text;
-        foreach (string item in new[] { "Fries", "Cheeseburger", "Space Weed" })
-            for (int i = Regex.Matches(order, item).Count; i > 0; i--)
-                Play.Find<GameManager>("GameManager").SpawnWorldDropItemRpc("WorldDropItem", 1, item, GameObject.Find("Window").transform.position);
+        PlaceOrder(0);
 
         Play.Run("wait 0.1", "press G", "wait 4");
 
         Assert.Contains("All orders are right!", Play.Log);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("WorldObject"));
         Assert.False(car);
         Assert.NotNull(GameObject.Find("SpaceCar(Clone)"));
+    }
+
+    [Fact]
+    public void OrderWithAnItemMissingSaysHowManyWereRightAndTheCarWaits()
+    {
+        Play.Game("wait 4");
+        GameObject car = GameObject.Find("SpaceCar(Clone)");
+        int ordered = PlaceOrder(1);
+
+        Play.Run("wait 0.1", "press G", "wait 4");
+
+        Assert.Contains((ordered - 1) + " Out Of " + ordered + " Orders were right.", Play.Log);
+        Assert.True(car);
+        Assert.InRange((car.transform.position - GameObject.Find("DriveThruMiddle").transform.position).magnitude, 0, 3);
+    }
+
+    [Fact]
+    public void FactoryTurnsAPotatoAtItsInputIntoFriesAtItsOutput()
+    {
+        Play.Game("wait 3.5");
+        Assert.Contains("Machine Input Was Incorrect", Play.Log);
+        Spawn("Potato", "FactoryInput");
+
+        Play.Run("wait 4");
+
+        Assert.Empty(GameObject.FindGameObjectsWithTag("WorldObject"));
+        Assert.Matches(@"^[\d.]+ / 3$", Play.Find<TMP_Text>("FactoryBarText").text);
+        Assert.Equal("Fries\n(Input[Potato|] : Output[Fries|]{3 Seconds})", Play.Find<TMP_Text>("FactoryText").text);
+
+        Play.Run("wait 2.5");
+
+        GameObject fries = Assert.Single(GameObject.FindGameObjectsWithTag("WorldObject"));
+        Assert.Equal("Fries", fries.GetComponent<InteractBlock>().TheStoredItem.GetName());
+        Assert.Equal(GameObject.Find("FactoryOutput").transform.position, fries.transform.position);
+    }
+
+    [Fact]
+    public void ShelfTakesFourCopiesOfItsTestItemThenNoMore()
+    {
+        Play.Game();
+
+        Play.Run(Enumerable.Repeat("press Alpha1", 5).ToArray());
+
+        Assert.Equal(4, Regex.Matches(Play.Log, "Fries: 2: was added to shelf").Count);
     }
 }

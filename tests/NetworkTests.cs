@@ -1,4 +1,5 @@
 using Unity.Netcode;
+using Unity.Netcode.Transports.UTP;
 using Xunit;
 
 // Job 4: host or join.
@@ -15,5 +16,17 @@ public class NetworkTests
         NetworkObject player = Play.Find<GameManager>("GameManager").LocalPlayerObject;
         Assert.Equal("Player(Clone)", player.name);
         Assert.True(player.IsOwner);
+    }
+
+    [Fact]
+    public void TypedAddressAndPortReachTheTransportAndClientStarts()
+    {
+        Play.Lobby("wait 0.1", "start", "wait 0.1", "port 7778", "address localhost", "client", "wait 0.1");
+
+        UnityTransport.ConnectionAddressData connection = Play.Find<UnityTransport>("NetworkManager").ConnectionData;
+        Assert.Equal("localhost", connection.Address);
+        Assert.Equal(7778, connection.Port);
+        Assert.True(NetworkManager.Singleton.IsClient);
+        Assert.False(NetworkManager.Singleton.IsHost);
     }
 }

@@ -21,12 +21,39 @@ public class PlantTests
     }
 
     [Fact]
+    public void PotRefusesWhatItCannotTakeAndIgnoresEOnceLookedAway()
+    {
+        Play.Game("goto Pot", "press Alpha3", "press E", "press Alpha2", "press E", "press Alpha4", "press E");
+
+        var pot = Play.Find<GrowPotControler>("Pot");
+        Assert.False(pot.hasSeed);
+        Assert.False(pot.isWatered);
+        Assert.False(pot.hasLight);
+        Assert.Equal(20, Play.Slot(4).GetQuantity());
+        Assert.Contains("Can't add seed, no grow medium", Play.Log);
+        Assert.Contains("Cant water, plant pot has no grow medium", Play.Log);
+
+        Play.Run("press Alpha1", "goto DryingRack", "press E");
+
+        Assert.False(pot.hasGrowMedium);
+    }
+
+    [Fact]
     public void DryingRackTurnsSpaceWeedIntoDriedSpaceWeed()
     {
         Play.Game("goto DryingRack", "press Alpha9", "press E", "wait 5", "press E");
 
         Assert.Equal("Dried Space Weed", Play.Slot(9).GetName());
         Assert.Equal(20, Play.Slot(9).GetQuantity());
+    }
+
+    [Fact]
+    public void DryingRackSpoilsABatchLeftFullyDry()
+    {
+        Play.Game("goto DryingRack", "press Alpha9", "press E", "wait 11", "press E");
+
+        Assert.False(Play.Find<BasicDryingRackControls>("DryingRack").hasProduct);
+        Assert.Equal("", Play.Slot(9).GetName());
     }
 
     [Fact]
