@@ -126,7 +126,7 @@ namespace Steamworks.Data
         {
             public SteamId Owner;
             public int MaxMembers;
-            public bool Joinable, FriendsOnly;
+            public bool Joinable;
             public readonly List<SteamId> Members = new List<SteamId>();
             public readonly Dictionary<string, string> Data = new Dictionary<string, string>();
         }
@@ -152,7 +152,8 @@ namespace Steamworks.Data
         public Friend Owner => new Friend(State.Owner);
         public IEnumerable<Friend> Members => State.Members.Select(id => new Friend(id)).ToArray();
         public bool IsOwnedBy(SteamId k) { return State.Owner.Value == k.Value; }
-        public void SetFriendsOnly() { State.FriendsOnly = true; }
+        // The only other users here are the local user's friends, so a friends-only lobby lets them all in.
+        public void SetFriendsOnly() { }
         public void SetJoinable(bool b) { State.Joinable = b; }
         public string GetData(string key) { return State.Data.TryGetValue(key, out string value) ? value : ""; }
         public bool SetData(string key, string value) { State.Data[key] = value; return true; }

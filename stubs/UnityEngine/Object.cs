@@ -123,7 +123,6 @@ namespace UnityEngine
             components.Add(component);
         }
 
-        public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) { active = value; }
 
