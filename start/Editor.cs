@@ -77,10 +77,7 @@ public static class Editor
             case "client": Need<GameManager>("GameManager").ClientButton(); break;
             case "address": TypeInto("AddressInput", rest); break;
             case "port": TypeInto("PortInput", rest); break;
-            case "start":
-                if (Need<SteamLobbyManager>("SteamLobbyManager").startGameBTN.gameObject.activeInHierarchy) SteamLobbyManager.instance.StartGame();
-                else Console.WriteLine("The Start Game button is not shown");
-                break;
+            case "start": StartGame(Need<SteamLobbyManager>("SteamLobbyManager")); break;
             case "join": UnityEngine.Object.FindObjectsOfType<SteamInviteBTN>().Last().JoinFriend(); break;
             case "friend joins": Console.WriteLine(SteamMatchmaking.FriendJoins(rest.Split(' ', 2)[1])); break;
             case "friend invites": Console.WriteLine(SteamMatchmaking.FriendInvites(rest.Split(' ', 2)[1])); break;
@@ -89,6 +86,13 @@ public static class Editor
             default: return false;
         }
         return true;
+    }
+
+    // The Start Game button can be clicked only while it is shown.
+    static void StartGame(SteamLobbyManager lobby)
+    {
+        if (lobby.startGameBTN.gameObject.activeInHierarchy) lobby.StartGame();
+        else Console.WriteLine("The Start Game button is not shown");
     }
 
     static T Need<T>(string name)
