@@ -42,6 +42,7 @@ public static class Editor
     {
         line = line.Trim();
         if (line == "" || line.StartsWith("#")) return;
+        if (line == "show") { Frame(); Show(); return; }
         string[] words = line.Split(' ', 2);
         string rest = words.Length > 1 ? words[1].Trim() : "";
         try
@@ -82,7 +83,6 @@ public static class Editor
             case "friend joins": Console.WriteLine(SteamMatchmaking.FriendJoins(rest.Split(' ', 2)[1])); break;
             case "friend invites": Console.WriteLine(SteamMatchmaking.FriendInvites(rest.Split(' ', 2)[1])); break;
             case "friend starts": Console.WriteLine(SteamMatchmaking.FriendStarts(rest.Split(' ', 2)[1])); break;
-            case "show": Show(); break;
             default: return false;
         }
         return true;
