@@ -68,6 +68,8 @@ public class BasicDryingRack : NetworkBehaviour
         hasProduct = false;
         ammountOnRack = 0;
         productName = null;
+        currentQualityStep = 0;
+        isFullyDry = false;
     }
 
     public int ReturnProductLocalAmmount(){
@@ -97,18 +99,20 @@ public class BasicDryingRack : NetworkBehaviour
             var ServerTime = NetworkManager.Singleton.ServerTime;
             float timeLag = ServerTime.TimeAsFloat;
 
-            ReSyncWithServerClientRPC(currentQualityStep, timer, timeLag, ammountOnRack, cRpcParams);
+            ReSyncWithServerClientRPC(currentQualityStep, timer, timeLag, ammountOnRack, productName, isFullyDry, cRpcParams);
         }
     }
 
     [ClientRpc]
-    public void ReSyncWithServerClientRPC(int _currentQuality, float _timer, float _serverTime, int _ammountOnRack, ClientRpcParams clientRpcParams = default){
+    public void ReSyncWithServerClientRPC(int _currentQuality, float _timer, float _serverTime, int _ammountOnRack, string _productName, bool _isFullyDry, ClientRpcParams clientRpcParams = default){
         if(NetworkManager == null || !NetworkManager.IsListening)
             return;
 
 
         if(NetworkManager.Singleton.IsClient || NetworkManager.Singleton.IsHost){
+            AddProduct(_ammountOnRack, _productName);
             currentQualityStep = _currentQuality;
+            isFullyDry = _isFullyDry;
             var Time = NetworkManager.Singleton.LocalTime;
             float timeLag = Time.TimeAsFloat - _serverTime;
 

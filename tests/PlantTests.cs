@@ -45,6 +45,17 @@ public class PlantTests
 
         Assert.Equal("Dried Space Weed", Play.Slot(9).GetName());
         Assert.Equal(20, Play.Slot(9).GetQuantity());
+
+        // the next batch dries from the start, not on from where the last one was taken
+        Play.Run("press Alpha2", "press G");
+        InventoryManager.instance.PickUpItem(new InventoryItem("Space Weed", 20));
+        Play.Run("wait 0.1", "press E", "wait 3");
+
+        Assert.False(Play.Find<BasicDryingRackControls>("DryingRack").isFullyDry);
+
+        Play.Run("wait 2", "press E");
+
+        Assert.Equal(40, Play.Slot(9).GetQuantity());
     }
 
     [Fact]
