@@ -13,26 +13,31 @@ public class CustomerTests
     }
 
     // Puts the ordered items by the window, read back from what the customer said, all but `missing` of them.
-    static int PlaceOrder(int missing)
+    static string[] PlaceOrder(int missing)
     {
         string order = Play.Find<TMP_Text>("OrdersText").text;
         string[] items = new[] { "Fries", "Cheeseburger", "Space Weed" }.SelectMany(item => Enumerable.Repeat(item, Regex.Matches(order, item).Count)).ToArray();
         Assert.InRange(items.Length, 1, 4);
         foreach (string item in items.Skip(missing)) Spawn(item, "Window");
-        return items.Length;
+        return items;
     }
 
     [Fact]
     public void ServedCustomerDrivesOffAndTheNextCarComes()
     {
-        Play.Game("wait 4");
+        // G before any order is asked for checks nothing
+        Play.Game("press G", "wait 4");
         GameObject car = GameObject.Find("SpaceCar(Clone)");
-        PlaceOrder(0);
+        string[] ordered = PlaceOrder(0);
+        Spawn(ordered[0], "Window");
 
         Play.Run("wait 0.1", "press G", "wait 4");
 
+        Assert.DoesNotContain("NullReferenceException", Play.Log);
         Assert.Contains("All orders are right!", Play.Log);
-        Assert.Empty(GameObject.FindGameObjectsWithTag("WorldObject"));
+        // only what was ordered is taken
+        GameObject extra = Assert.Single(GameObject.FindGameObjectsWithTag("WorldObject"));
+        Assert.Equal(ordered[0], extra.GetComponent<InteractBlock>().TheStoredItem.GetName());
         Assert.False(car);
         Assert.NotNull(GameObject.Find("SpaceCar(Clone)"));
     }
@@ -42,7 +47,7 @@ public class CustomerTests
     {
         Play.Game("wait 4");
         GameObject car = GameObject.Find("SpaceCar(Clone)");
-        int ordered = PlaceOrder(1);
+        int ordered = PlaceOrder(1).Length;
 
         Play.Run("wait 0.1", "press G", "wait 4");
 

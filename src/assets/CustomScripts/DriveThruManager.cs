@@ -121,6 +121,11 @@ public class DriveThruManager : NetworkBehaviour
 
         GameObject[] AllWorldObjects = GameObject.FindGameObjectsWithTag("WorldObject");
 
+        if (CurrentOrders == null)
+        {
+            return RightOrder;
+        }
+
         int i = 0;
         bool[] Correct = new bool[CurrentOrders.Length];
         for (i = 0; i < Correct.Length; i++)
@@ -171,9 +176,11 @@ public class DriveThruManager : NetworkBehaviour
                     for (j = 0; j < CurrentOrders.Length; j++)
                     {
 
-                        if (AllWorldObjects[i].GetComponent<InteractBlock>().TheStoredItem.GetName() == CurrentOrders[j])
+                        if (Correct[j] && AllWorldObjects[i].GetComponent<InteractBlock>().TheStoredItem.GetName() == CurrentOrders[j])
                         {
                             Destroy(AllWorldObjects[i]);
+                            Correct[j] = false;
+                            break;
                         }
                     }
 
