@@ -2,7 +2,7 @@ using Unity.Collections;
 using Unity.Netcode;
 using UnityEngine;
 
-public class SmallShelf : MonoBehaviour
+public class SmallShelf : NetworkBehaviour
 {
     [SerializeField] private InventoryItem[] shelfInventory = new InventoryItem[4];
 
@@ -15,21 +15,22 @@ public class SmallShelf : MonoBehaviour
         {
             if (shelfInventory[i] == newItem && shelfInventory[i].GetQuantity() != shelfInventory[i].GetMaxQuantity() && newItem.GetQuantity() != newItem.GetMaxQuantity())
             {
-                if (newItem.GetQuantity() + shelfInventory[i].GetQuantity() > newItem.GetMaxQuantity())
+                if (newItem.GetQuantity() + shelfInventory[i].GetQuantity() <= newItem.GetMaxQuantity())
                 {
                     shelfInventory[i].AddToQuantity(newItem.GetQuantity()); //add qty to stack
 
-                    UpdateInventoryServerRPC(i, newItem.GetName(), newItem.GetQuantity(), true); //update inventory for sync
+                    UpdateInventoryServerRPC(i, newItem.GetName(), shelfInventory[i].GetQuantity(), false); //update inventory for sync
 
                     return 0;
                 }
                 else
                 {
+                    int amountLeft = newItem.GetQuantity() + shelfInventory[i].GetQuantity() - shelfInventory[i].GetMaxQuantity();
                     shelfInventory[i].SetQuantity(shelfInventory[i].GetMaxQuantity()); //set to slot max
 
-                    UpdateInventoryServerRPC(i, newItem.GetName(), newItem.GetQuantity(), true); //update inventory for sync
+                    UpdateInventoryServerRPC(i, newItem.GetName(), shelfInventory[i].GetQuantity(), false); //update inventory for sync
 
-                    return shelfInventory[i].GetQuantity() + shelfInventory[i].GetQuantity() - shelfInventory[i].GetMaxQuantity();
+                    return amountLeft;
                 }
                     
             }
