@@ -31,6 +31,11 @@ public class BuildTests
 
         Play.Run("goto GrowPot(Clone)", "press Alpha1", "press E", "press Alpha3", "press E", "press Alpha2", "press E", "wait 5");
 
+        // without a grow light it grows at half rate
+        Assert.False(Play.Find<GrowPotControler>("GrowPot(Clone)").isGrown);
+
+        Play.Run("wait 3");
+
         Assert.True(Play.Find<GrowPotControler>("GrowPot(Clone)").isGrown);
     }
 }

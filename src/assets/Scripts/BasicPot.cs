@@ -161,10 +161,14 @@ public class BasicPotNetworked : NetworkBehaviour
         {
             if (timer >= 1 && wateredPercent > 0)
             {
-                grownPercent = grownPercent+(1/(growTime*30));
+                grownPercent = grownPercent+(1/(growTime*growTimeMultiplyer*30))*(hasLight ? 1 : 0.5f);
                 plant_GO.transform.localScale = new Vector3((grownPercent * 1), (grownPercent * 1), (grownPercent * 1));          
                 wateredPercent -= 0.001f;
-                SendUIInfo();
+                // if not hiding 
+                if (ToolInfoUIManager.instance.isHiding == false)
+                {
+                    SendUIInfo();
+                }
             }
             else
             {
@@ -174,7 +178,11 @@ public class BasicPotNetworked : NetworkBehaviour
 
         if (uiUpdate >= 1 && canGrow == true)
         {
-            SendUIInfo();
+            // if not hiding 
+            if (ToolInfoUIManager.instance.isHiding == false)
+            {
+                SendUIInfo();
+            }
             uiUpdate = 0;
         } else if (canGrow == true)
         {
@@ -317,7 +325,7 @@ public class BasicPotNetworked : NetworkBehaviour
         if (dataChanged == true) // data is not the same, re sync on clients
         {
             ClientRpcParams clientRpcParams = new ClientRpcParams { Send = new ClientRpcSendParams { TargetClientIds = new ulong[] { clientId } } };
-            ReSyncWithServerClientRPC(wateredPercent, grownPercent, growTime, growTimeMultiplyer, timer, hasGrowMedium, hasSeed, hasLightStand, hasLight, canGrow, isWatered, isGrown, time, _productName, clientRpcParams);
+            ReSyncWithServerClientRPC(wateredPercent, grownPercent, growTime, growTimeMultiplyer, timer, hasGrowMedium, hasSeed, hasLightStand, hasLight, canGrow, isWatered, isGrown, time, productName, clientRpcParams);
         }
     }
 
