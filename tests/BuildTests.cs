@@ -21,6 +21,12 @@ public class BuildTests
         Play.Run("press R");
 
         Assert.Equal(GameObject.Find("GameManager").transform.position, GameObject.Find("Player(Clone)").transform.position);
+
+        // aimed at the sky, a click places nothing
+        Play.Find<PlayerScript>("Player(Clone)").Camera.transform.forward = Vector3.up;
+        Play.Run("click", "wait 0.1");
+
+        Assert.Equal(9, Play.Slot(8).GetQuantity());
     }
 
     [Fact]

@@ -97,7 +97,7 @@ public class PlayerScript : NetworkBehaviour
                     Debug.DrawLine(Camera.transform.position,hit.point);
                 }
 
-                if(Input.GetMouseButtonDown(0)){
+                if(Input.GetMouseButtonDown(0) && hit.collider != null){
                     InventoryItem SelectItem = MainCanvas.GetComponent<InventoryManager>().GetSelectionItem();
                     if(SelectItem != null){
                         if(SelectItem.GetName() == "WallBlock" && SelectItem.GetQuantity() > 0){
