@@ -55,6 +55,7 @@ public class InventoryManager : NetworkBehaviour
         if (instance)
         {
             Destroy(this);
+            return;
         }
         instance = this;
 
@@ -154,7 +155,7 @@ public class InventoryManager : NetworkBehaviour
                     SlotItems[i].SetQuantity(SlotItems[i].GetQuantity() + I.GetQuantity()); WasAbleToStack = true;
                 }
             }
-            else if (SlotItems[i].GetName() == "" && !WasAbleToStack)
+            else if (SlotItems[i].GetName() == "" && !WasAbleToStack && !System.Array.Exists(SlotItems, Slot => Slot.GetName() == I.GetName()))
             {
                 SlotItems[i].SetName(I.GetName());
                 SlotItems[i].SetQuantity(I.GetQuantity());

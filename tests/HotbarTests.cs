@@ -15,6 +15,17 @@ public class HotbarTests
         Assert.Equal(Color.white, Play.Find<Image>("SlotUI 1").color);
         for (int slot = 1; slot <= 9; slot++)
             Assert.Equal(Play.Slot(slot).GetName(), Play.Find<TMP_Text>("SlotUI " + slot).text);
+
+        // a second canvas starting leaves the first one's managers in charge
+        var inventory = InventoryManager.instance;
+        var slotsUI = InventoryUIManager.instance;
+        var toolInfo = ToolInfoUIManager.instance;
+        Object.Instantiate(GameObject.Find("MainCanvas"));
+        Play.Run("wait 0.1");
+
+        Assert.Same(inventory, InventoryManager.instance);
+        Assert.Same(slotsUI, InventoryUIManager.instance);
+        Assert.Same(toolInfo, ToolInfoUIManager.instance);
     }
 
     static void AssertSelected(int slot)
@@ -54,14 +65,16 @@ public class HotbarTests
     [Fact]
     public void DroppedItemIsShownAndPickedBackOntoItsStack()
     {
-        Play.Game("press Alpha3", "press X", "wait 0.1");
+        Play.Game("press Alpha2", "press G", "press Alpha3", "press X", "wait 0.1");
 
         Assert.Equal(19, Play.Slot(3).GetQuantity());
         Assert.Equal("Seed[1X]", Play.Find<TMP_Text>("WorldDropItemLabel").text);
 
         Play.Run("press F", "wait 0.1");
 
+        // onto its stack, though the emptied slot 2 comes first
         Assert.Equal(20, Play.Slot(3).GetQuantity());
+        Assert.Equal("", Play.Slot(2).GetName());
         Assert.Null(GameObject.Find("WorldDropItem(Clone)"));
     }
 

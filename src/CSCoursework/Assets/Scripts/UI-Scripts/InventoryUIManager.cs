@@ -13,6 +13,7 @@ public class InventoryUIManager : MonoBehaviour
         if (instance)
         {
             Destroy(this);
+            return;
         }
 
         instance = this;

@@ -15,6 +15,7 @@ public class ToolInfoUIManager : MonoBehaviour
         if (instance)
         {
             Destroy(this);
+            return;
         }
 
         instance = this;
