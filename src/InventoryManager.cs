@@ -145,6 +145,7 @@ public class InventoryManager : NetworkBehaviour
     public void PickUpItem(InventoryItem I)
     {
         bool WasAbleToStack = false;
+        bool HasStack = System.Array.Exists(SlotItems, Slot => Slot.GetName() == I.GetName());
 
         for (int i = 0; i < SlotItems.Length; i++)
         {
@@ -155,7 +156,7 @@ public class InventoryManager : NetworkBehaviour
                     SlotItems[i].SetQuantity(SlotItems[i].GetQuantity() + I.GetQuantity()); WasAbleToStack = true;
                 }
             }
-            else if (SlotItems[i].GetName() == "" && !WasAbleToStack && !System.Array.Exists(SlotItems, Slot => Slot.GetName() == I.GetName()))
+            else if (SlotItems[i].GetName() == "" && !WasAbleToStack && !HasStack)
             {
                 SlotItems[i].SetName(I.GetName());
                 SlotItems[i].SetQuantity(I.GetQuantity());
