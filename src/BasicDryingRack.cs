@@ -96,10 +96,9 @@ public class BasicDryingRack : NetworkBehaviour
                     TargetClientIds = new ulong[]{clientId}
                 }
             };
-            var ServerTime = NetworkManager.Singleton.ServerTime;
-            float timeLag = ServerTime.TimeAsFloat;
+            float serverTime = NetworkManager.Singleton.ServerTime.TimeAsFloat;
 
-            ReSyncWithServerClientRPC(currentQualityStep, timer, timeLag, ammountOnRack, productName, isFullyDry, cRpcParams);
+            ReSyncWithServerClientRPC(currentQualityStep, timer, serverTime, ammountOnRack, productName, isFullyDry, cRpcParams);
         }
     }
 
@@ -113,8 +112,7 @@ public class BasicDryingRack : NetworkBehaviour
             AddProduct(_ammountOnRack, _productName);
             currentQualityStep = _currentQuality;
             isFullyDry = _isFullyDry;
-            var Time = NetworkManager.Singleton.LocalTime;
-            float timeLag = Time.TimeAsFloat - _serverTime;
+            float timeLag = NetworkManager.Singleton.LocalTime.TimeAsFloat - _serverTime;
 
             timer = _timer - timeLag;
             ammountOnRack = _ammountOnRack;
