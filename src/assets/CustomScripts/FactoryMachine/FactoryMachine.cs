@@ -17,7 +17,6 @@ internal class FactoryBlueprint
 
     public void SetData(string[] Inputs, string[] Outputs, float PTime, string BName)
     {
-        ProductionTime = PTime;
         ItemsInput = Inputs;
         ItemsOutput = Outputs;
         ProductionTime = PTime;
