@@ -37,8 +37,7 @@ public class PlayerScript : NetworkBehaviour
     }
     Vector3 GetPlacementPosFromHitPos(Vector3 HitPos){
         float spacing = 1.5f;
-        Vector3 retvect = new Vector3(Mathf.Floor(HitPos.x / spacing) * spacing, Mathf.Floor(HitPos.y / spacing) * spacing, Mathf.Floor(HitPos.z / spacing) * spacing);
-        return retvect;
+        return new Vector3(Mathf.Floor(HitPos.x / spacing) * spacing, Mathf.Floor(HitPos.y / spacing) * spacing, Mathf.Floor(HitPos.z / spacing) * spacing);
     }
     private NetworkVariable<int> CurrentHoldingNetVar = new NetworkVariable<int>(0,NetworkVariableReadPermission.Everyone,NetworkVariableWritePermission.Server);
     [Rpc(SendTo.Server)] void SetCurrHoldingNetVarRpc(int num){
@@ -67,7 +66,7 @@ public class PlayerScript : NetworkBehaviour
         if(NetObject.IsOwner){
             if(MainCanvas != null){
                 InventoryItem CurrItem = MainCanvas.GetComponent<InventoryManager>().GetSelectionItem();
-                if(CurrItem != null && CurrItem != null){
+                if(CurrItem != null){
                     if(IsServer){
                         CurrentHoldingNetVar.Value = MainCanvas.GetComponent<InventoryManager>().GetNumFromItemName(CurrItem.GetName());
                     }else{
