@@ -46,8 +46,7 @@ public class InventoryManager : NetworkBehaviour
 
     private string GetRandomItemName()
     {
-        int temp = Random.Range(1, 11);
-        return GetItemNameFromNum(temp);
+        return GetItemNameFromNum(Random.Range(1, 11));
     }
 
     void Start()
@@ -119,16 +118,16 @@ public class InventoryManager : NetworkBehaviour
         if (LocalPlayerObject != null)
         {
 
-            string newS = SlotItems[Selection].GetName();
+            string SelectedItemName = SlotItems[Selection].GetName();
 
-            if (newS != null)
+            if (SelectedItemName != null)
             {
 
 
                 if (SlotItems[Selection].CheckIfCanConsume(1))
                 {
                     SlotItems[Selection].Consume(1);
-                    print("Used Consumable " + newS);
+                    print("Used Consumable " + SelectedItemName);
                 }
                 else
                 {
