@@ -162,7 +162,7 @@ public class BasicPotNetworked : NetworkBehaviour
             if (timer >= 1 && wateredPercent > 0)
             {
                 grownPercent = grownPercent+(1/(growTime*growTimeMultiplyer*30))*(hasLight ? 1 : 0.5f);
-                plant_GO.transform.localScale = new Vector3((grownPercent * 1), (grownPercent * 1), (grownPercent * 1));          
+                plant_GO.transform.localScale = new Vector3(grownPercent, grownPercent, grownPercent);          
                 wateredPercent -= 0.001f;
                 // if not hiding 
                 if (ToolInfoUIManager.instance.isHiding == false)
