@@ -55,7 +55,7 @@ public class SteamLobbyManager : NetworkBehaviour
         UpdateMembersList();
     }
 
-     void OnLobbyGameCreated(Lobby lobby, uint arg2, ushort arg3, SteamId steamID){
+     void OnLobbyGameCreated(Lobby lobby, uint ip, ushort port, SteamId steamID){
         if(!currentLobby.IsOwnedBy(SteamClient.SteamId)){
             Debug.Log("Game is starting (" + gameObject.name + ")");
             SceneManager.LoadScene(gameScene);
