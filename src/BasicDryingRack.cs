@@ -115,7 +115,6 @@ public class BasicDryingRack : NetworkBehaviour
             float timeLag = NetworkManager.Singleton.LocalTime.TimeAsFloat - _serverTime;
 
             timer = _timer - timeLag;
-            ammountOnRack = _ammountOnRack;
         }
         else{
             return;
